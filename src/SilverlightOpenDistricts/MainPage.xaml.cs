@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 
 using Microsoft.Maps.MapControl;
 using Microsoft.Maps.MapControl.Core;
@@ -17,7 +16,6 @@ using PelvoZa.libSvOpenDistricts.Geocode;
 using PelvoZa.libSvOpenDistricts.MapTileLayers;
 using PelvoZa.libSvOpenDistricts.DataService;
 
-using PelvoZa.libSvUtilities.Serialization;
 using PelvoZa.libSvUtilities.Logging;
 
 namespace PelvoZa.SilverlightOpenDistricts
@@ -92,6 +90,7 @@ namespace PelvoZa.SilverlightOpenDistricts
             ChildwindowStackpanel.Children.Add( printMapChildWindow );
             ChildwindowStackpanel.Children.Add( configWindow );
             ChildwindowStackpanel.Children.Add( helpAboutWindow );
+            ChildwindowStackpanel.Children.Add( findPopUp );
         }
 
         /////////////////////////////////////////////////////
@@ -188,6 +187,16 @@ namespace PelvoZa.SilverlightOpenDistricts
         }
 
 
+
+        private void btn_ToggleShowBing_Click(object sender, RoutedEventArgs e)
+        {
+            viewModelBase.isBingVisible = !viewModelBase.isBingVisible;
+        }
+
+        private void btn_ToggleShowOpenStreetMaps_Click(object sender, RoutedEventArgs e)
+        {
+            viewModelBase.isOpenStreetMapsVisible = !viewModelBase.isOpenStreetMapsVisible;
+        }
 
         private void btn_GoToFullScreen_Click(object sender, RoutedEventArgs e)
         {
@@ -310,6 +319,7 @@ namespace PelvoZa.SilverlightOpenDistricts
                 RegionLabelControl.DataContext = viewModelBase.regionLabel;
                 LayoutRoot.DataContext = viewModelBase;
                 lbx_RegionDataList.ItemsSource = viewModelBase.regionDataList;
+                cmbDistrict.ItemsSource = viewModelBase.districtPlan.districts;
                 DistrictMapLayerDisplayControl.DataContext = viewModelBase.districtMapLayer;
                 DistrictMapLayerDisplayIDLabelControl.DataContext = viewModelBase.districtMapLayer;
                 DistrictMapLayerFillControl.DataContext = viewModelBase.districtPlan.districtFill;
@@ -409,10 +419,13 @@ namespace PelvoZa.SilverlightOpenDistricts
         }
 
 
+        private void cmbDistrict_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            viewModelBase.districtPlan.SetActiveDistrict(((District)cmbDistrict.SelectedItem).districtID);
+        }
+
         private void btn_DistrictExtent_Click(object sender, RoutedEventArgs e)
         {
-
-            int districtId = (int)((Button)sender).Tag;
 
             var districtBoundingBox = viewModelBase.districtPlan.selectedDistrictBoundingBox;
             if (null == districtBoundingBox)
@@ -500,6 +513,17 @@ namespace PelvoZa.SilverlightOpenDistricts
 
         private void client_GeocodeCompleted(object sender, PelvoZa.ServiceConn.BingGeocodeService.GeocodeCompletedEventArgs e)
         {
+            geocodesInProgress--;
+            if (e.Result.Results.Count == 0)
+            {
+                lbl_findStatus.Content = "Address not found: " + e.UserState;
+                return;
+            }
+            var found = e.Result.Results[0].Locations[0];
+            var location = new Location(found.Latitude, found.Longitude);
+            lbl_findStatus.Content = "";
+            GeocodeLayer.AddPin(location);
+            MapZoomToPoint(location, GEOCODE_ZOOM_LEVEL);
         }
 
         private PelvoZa.ServiceConn.BingGeocodeService.GeocodeServiceClient GeocodeClient

@@ -13,7 +13,7 @@ namespace PelvoZa.SilverlightOpenDistricts
 
 		private void btn_AddressFind_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBox.Show("TODO: Need to fire Geocode here");
+			((MainPage)Application.Current.RootVisual).GeocodeAddress(txtBx_Address.Text);
 		}
 
 		private void btn_ComboClear_Click(object sender, RoutedEventArgs e)

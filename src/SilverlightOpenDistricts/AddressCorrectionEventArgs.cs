@@ -1,0 +1,25 @@
+// The corrected location of an address, sent when the user confirms it.
+using System;
+
+namespace PelvoZa.SilverlightOpenDistricts
+{
+	public delegate void AddressCorrectionEventHandler(object sender, AddressCorrectionEventArgs e);
+
+	public class AddressCorrectionEventArgs : EventArgs
+	{
+		public AddressCorrectionEventArgs(int addressID, double latitude, double longitude, int layerID, int regionID)
+		{
+			this.addressID = addressID;
+			this.latitude = latitude;
+			this.longitude = longitude;
+			this.layerID = layerID;
+			this.regionID = regionID;
+		}
+
+		public int addressID { get; private set; }
+		public double latitude { get; private set; }
+		public double longitude { get; private set; }
+		public int layerID { get; private set; }
+		public int regionID { get; private set; }
+	}
+}

@@ -1,0 +1,19 @@
+// The application: its start shows the main page.
+using System.Windows;
+
+namespace PelvoZa.SilverlightOpenDistricts
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            this.Startup += this.Application_Startup;
+            InitializeComponent();
+        }
+
+        private void Application_Startup( object sender, StartupEventArgs e )
+        {
+            this.RootVisual = new MainPage();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// The dialog that prints the district plan.
+using System.Windows.Controls;
+
+namespace PelvoZa.SilverlightOpenDistricts
+{
+	public partial class xFilePrint : ChildWindow
+	{
+		public xFilePrint()
+		{
+			InitializeComponent();
+		}
+	}
+}
