@@ -16,10 +16,10 @@ namespace PelvoZa.SilverlightOpenDistricts
 			this.regionID = regionID;
 		}
 
-		public int addressID { get; private set; }
-		public double latitude { get; private set; }
-		public double longitude { get; private set; }
-		public int layerID { get; private set; }
-		public int regionID { get; private set; }
+		public readonly int addressID;
+		public readonly double latitude;
+		public readonly double longitude;
+		public readonly int layerID;
+		public readonly int regionID;
 	}
 }

@@ -3,17 +3,17 @@ using System.Windows;
 
 namespace PelvoZa.SilverlightOpenDistricts
 {
-    public partial class App : Application
-    {
-        public App()
-        {
-            this.Startup += this.Application_Startup;
-            InitializeComponent();
-        }
+	public partial class App : Application
+	{
+		public App()
+		{
+			this.Startup += this.Application_Startup;
+			InitializeComponent();
+		}
 
-        private void Application_Startup( object sender, StartupEventArgs e )
-        {
-            this.RootVisual = new MainPage();
-        }
-    }
+		private void Application_Startup(object sender, StartupEventArgs e)
+		{
+			this.RootVisual = new MainPage();
+		}
+	}
 }

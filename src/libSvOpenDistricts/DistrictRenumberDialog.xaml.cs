@@ -3,11 +3,11 @@ using System.Windows.Controls;
 
 namespace PelvoZa.libSvOpenDistricts
 {
-    public partial class DistrictRenumberDialog : ChildWindow
-    {
-        public DistrictRenumberDialog()
-        {
-            InitializeComponent();
-        }
-    }
+	public partial class DistrictRenumberDialog : ChildWindow
+	{
+		public DistrictRenumberDialog()
+		{
+			InitializeComponent();
+		}
+	}
 }

@@ -4,19 +4,19 @@ using Microsoft.Maps.MapControl;
 
 namespace PelvoZa.libSvUIControls
 {
-    public class MiniMap : UserControl
-    {
-        private readonly Map map = new Map();
+	public class MiniMap : UserControl
+	{
+		private readonly Map map = new Map();
 
-        public MiniMap()
-        {
-            Content = map;
-        }
+		public MiniMap()
+		{
+			Content = map;
+		}
 
-        public Location Center
-        {
-            get { return map.Center; }
-            set { map.SetView( value, map.ZoomLevel ); }
-        }
-    }
+		public Location Center
+		{
+			get { return map.Center; }
+			set { map.SetView(value, map.ZoomLevel); }
+		}
+	}
 }

@@ -3,11 +3,11 @@ using System;
 
 namespace PelvoZa.libSvUtilities.Logging
 {
-    public static class Log
-    {
-        public static void HandleInternalError( string message )
-        {
-            Console.WriteLine( "Internal error: " + message );
-        }
-    }
+	public static class Log
+	{
+		public static void HandleInternalError(string message)
+		{
+			Console.WriteLine("Internal error: " + message);
+		}
+	}
 }

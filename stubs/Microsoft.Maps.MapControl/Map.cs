@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using Microsoft.Maps.MapControl.Core;
 
 namespace Microsoft.Maps.MapControl.Core
@@ -73,10 +72,7 @@ namespace Microsoft.Maps.MapControl
 		public List<TileSource> TileSources { get; } = new List<TileSource>();
 	}
 
-	public class MapPolygon : FrameworkElement
-	{
-		public Brush Fill { get; set; }
-	}
+	public class MapPolygon : FrameworkElement { }
 
 	public class Pushpin : FrameworkElement
 	{

@@ -1,7 +1,6 @@
 // Stand-in for the Bing geocode service reference: a proxy-shaped client that looks the query up in Addresses.csv.
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
@@ -12,47 +11,46 @@ namespace PelvoZa.ServiceConn.BingGeocodeService
 
 	public class Credentials
 	{
-		public string ApplicationId { get; set; }
-		public string Token { get; set; }
+		public string ApplicationId;
+		public string Token;
 	}
 
 	public class ExecutionOptions
 	{
-		public bool SuppressFaults { get; set; }
+		public bool SuppressFaults;
 	}
 
 	public class FilterBase { }
 
 	public class ConfidenceFilter : FilterBase
 	{
-		public Confidence MinimumConfidence { get; set; }
+		public Confidence MinimumConfidence;
 	}
 
 	public class GeocodeOptions
 	{
-		public ObservableCollection<FilterBase> Filters { get; set; }
+		public ObservableCollection<FilterBase> Filters;
 	}
 
 	public class GeocodeRequest
 	{
-		public Credentials Credentials { get; set; } = new Credentials();
-		public string Culture { get; set; }
-		public string Query { get; set; }
-		public ExecutionOptions ExecutionOptions { get; set; }
-		public GeocodeOptions Options { get; set; }
+		public Credentials Credentials = new Credentials();
+		public string Culture;
+		public string Query;
+		public ExecutionOptions ExecutionOptions;
+		public GeocodeOptions Options;
 	}
 
 	public class GeocodeLocation
 	{
-		public double Latitude { get; set; }
-		public double Longitude { get; set; }
+		public double Latitude;
+		public double Longitude;
 	}
 
 	public class GeocodeResult
 	{
-		public string DisplayName { get; set; }
-		public Confidence Confidence { get; set; }
-		public ObservableCollection<GeocodeLocation> Locations { get; set; }
+		public Confidence Confidence;
+		public ObservableCollection<GeocodeLocation> Locations;
 	}
 
 	public class GeocodeResponse
@@ -60,14 +58,9 @@ namespace PelvoZa.ServiceConn.BingGeocodeService
 		public ObservableCollection<GeocodeResult> Results { get; set; }
 	}
 
-	public class GeocodeCompletedEventArgs : AsyncCompletedEventArgs
+	public class GeocodeCompletedEventArgs : DistrBldrSvcRef.ServiceCompletedEventArgs<GeocodeResponse>
 	{
-		private readonly GeocodeResponse result;
-		public GeocodeCompletedEventArgs(GeocodeResponse result, object userState) : base(null, false, userState) { this.result = result; }
-		public GeocodeResponse Result
-		{
-			get { return result; }
-		}
+		public GeocodeCompletedEventArgs(GeocodeResponse result, object userState) : base(result, null, userState) { }
 	}
 
 	public class GeocodeServiceClient
@@ -87,7 +80,6 @@ namespace PelvoZa.ServiceConn.BingGeocodeService
 				.Where(a => words.All(a[0].ToLowerInvariant().Split(' ').Contains))
 				.Select(a => new GeocodeResult
 				{
-					DisplayName = a[0],
 					Confidence = string.Equals(a[0], request.Query.Trim(), StringComparison.OrdinalIgnoreCase) ? Confidence.High : Confidence.Medium,
 					Locations = new ObservableCollection<GeocodeLocation> { new GeocodeLocation { Latitude = DataFile.Number(a[1]), Longitude = DataFile.Number(a[2]) } }
 				})

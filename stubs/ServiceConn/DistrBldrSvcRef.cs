@@ -8,25 +8,25 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 {
 	public class LatLonDTO
 	{
-		public double latitude { get; set; }
-		public double longitude { get; set; }
+		public double latitude;
+		public double longitude;
 	}
 
 	public class BoundingBoxDTO
 	{
-		public LatLonDTO northWest { get; set; }
-		public LatLonDTO southEast { get; set; }
+		public LatLonDTO northWest;
+		public LatLonDTO southEast;
 	}
 
 	public class RegionDTO
 	{
-		public int layerID { get; set; }
-		public string layerName { get; set; }
-		public int regionID { get; set; }
-		public string name { get; set; }
-		public int population { get; set; }
-		public int districtID { get; set; }
-		public BoundingBoxDTO boundingBox { get; set; }
+		public int layerID;
+		public string layerName;
+		public int regionID;
+		public string name;
+		public int population;
+		public int districtID;
+		public BoundingBoxDTO boundingBox;
 	}
 
 	public class RegionDataDTO
@@ -38,7 +38,7 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 	public class ServiceCompletedEventArgs<T> : AsyncCompletedEventArgs
 	{
 		private readonly T result;
-		public ServiceCompletedEventArgs(T result, Exception error) : base(error, false, null) { this.result = result; }
+		public ServiceCompletedEventArgs(T result, Exception error, object userState = null) : base(error, false, userState) { this.result = result; }
 		public T Result
 		{
 			get { RaiseExceptionIfNecessary(); return result; }
@@ -57,7 +57,7 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 		{
 			if (endpointConfigurationName != "BasicHttpBindingRelativeBinding")
 			{
-				throw new InvalidOperationException("Could not find endpoint element with name '" + endpointConfigurationName + "' and contract 'DistrBldrSvcRef.IDistrBldrSvc'.");
+				throw new InvalidOperationException("Could not find endpoint element with name '" + endpointConfigurationName + "'.");
 			}
 		}
 

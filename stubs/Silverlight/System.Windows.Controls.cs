@@ -84,12 +84,12 @@ namespace System.Windows.Controls
 
 	public class Grid : Panel
 	{
-		public static readonly DependencyProperty RowProperty = new DependencyProperty(), ColumnProperty = new DependencyProperty(), RowSpanProperty = new DependencyProperty();
 		public List<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
 		public List<ColumnDefinition> ColumnDefinitions { get; } = new List<ColumnDefinition>();
-		public static void SetRow(UIElement element, int value) { element.SetValue(RowProperty, value); }
-		public static void SetColumn(UIElement element, int value) { element.SetValue(ColumnProperty, value); }
-		public static void SetRowSpan(UIElement element, int value) { element.SetValue(RowSpanProperty, value); }
+		// attached layout values are accepted: there is no layout to use them
+		public static void SetRow(UIElement element, int value) { }
+		public static void SetColumn(UIElement element, int value) { }
+		public static void SetRowSpan(UIElement element, int value) { }
 	}
 
 	public class Border : FrameworkElement

@@ -1,4 +1,4 @@
-// Stand-in for the Silverlight runtime's core types: elements, the application, message box, input and colours; its "screen" is standard output.
+// Stand-in for the Silverlight runtime's core types: elements, the application, message box, input and browser; its "screen" is standard output.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -35,17 +35,10 @@ namespace System.Windows
 	public class DependencyProperty
 	{
 		internal readonly string name;
-		internal DependencyProperty(string name = null) { this.name = name; }
+		internal DependencyProperty(string name) { this.name = name; }
 	}
 
-	public class DependencyObject
-	{
-		private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
-		public void SetValue(DependencyProperty property, object value) { values[property] = value; }
-		public object GetValue(DependencyProperty property) { return values.TryGetValue(property, out object value) ? value : null; }
-	}
-
-	public class UIElement : DependencyObject
+	public class UIElement
 	{
 		public Visibility Visibility { get; set; }
 		public event KeyEventHandler KeyUp;
@@ -59,7 +52,6 @@ namespace System.Windows
 	{
 		private object dataContext;
 		private FrameworkElement parent;
-		internal Dictionary<string, object> namescope;
 		internal readonly Dictionary<string, BindingExpression> bindings = new Dictionary<string, BindingExpression>();
 		public event RoutedEventHandler Loaded;
 		public string Name { get; set; }
@@ -79,7 +71,6 @@ namespace System.Windows
 			get { return parent; }
 			internal set { parent = value; BindingExpression.RefreshAll(); }
 		}
-		public object FindName(string name) { return namescope[name]; }
 		public BindingExpression GetBindingExpression(DependencyProperty property)
 		{
 			return bindings.TryGetValue(property.name, out BindingExpression binding) ? binding : null;
@@ -158,23 +149,6 @@ namespace System.Windows.Input
 		public bool Handled { get; set; }
 	}
 	public delegate void MouseButtonEventHandler(object sender, MouseButtonEventArgs e);
-}
-
-namespace System.Windows.Media
-{
-	public struct Color
-	{
-		public byte A, R, G, B;
-		public static Color FromArgb(byte a, byte r, byte g, byte b) { return new Color { A = a, R = r, G = g, B = b }; }
-	}
-
-	public class Brush { }
-
-	public class SolidColorBrush : Brush
-	{
-		public SolidColorBrush(Color color) { Color = color; }
-		public Color Color { get; set; }
-	}
 }
 
 namespace System.Windows.Browser

@@ -18,11 +18,9 @@ namespace System.Windows
 		public static void Load(object component, Uri resourceLocator)
 		{
 			string[] parts = resourceLocator.OriginalString.TrimStart('/').Split(";component/");
-			var names = new Dictionary<string, object>();
-			if (component is FrameworkElement page) page.namescope = names;
 			using (var stream = Assembly.Load(parts[0]).GetManifestResourceStream(parts[1]))
 			{
-				Fill(component, XElement.Load(stream), component, names);
+				Fill(component, XElement.Load(stream), component);
 			}
 		}
 
@@ -38,12 +36,13 @@ namespace System.Windows
 			return silverlight.GetType("System.Windows.Controls." + name.LocalName) ?? silverlight.GetType("System.Windows." + name.LocalName, true);
 		}
 
-		private static object Create(XElement element, object page, Dictionary<string, object> names)
+		private static object Create(XElement element, object page)
 		{
-			return Fill(Activator.CreateInstance(Resolve(element.Name)), element, page, names);
+			return Fill(Activator.CreateInstance(Resolve(element.Name)), element, page);
 		}
 
-		private static object Fill(object target, XElement element, object page, Dictionary<string, object> names)
+		// a named element is put in the page's generated field of that name
+		private static object Fill(object target, XElement element, object page)
 		{
 			Type type = target.GetType();
 			foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
@@ -52,7 +51,7 @@ namespace System.Windows
 				EventInfo handler = type.GetEvent(name);
 				if (attribute.Name == x + "Name")
 				{
-					names[value] = target;
+					page.GetType().GetField(value, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, target);
 					((FrameworkElement)target).Name = value;
 				}
 				else if (attribute.Name.Namespace == x) { }
@@ -83,15 +82,15 @@ namespace System.Windows
 				if (child.Name.LocalName.Contains('.'))
 				{
 					var collection = (IList)type.GetProperty(child.Name.LocalName.Split('.')[1]).GetValue(target);
-					foreach (XElement item in child.Elements()) collection.Add(Create(item, page, names));
+					foreach (XElement item in child.Elements()) collection.Add(Create(item, page));
 				}
 				else if (type.GetProperty("Children")?.GetValue(target) is IList children)
 				{
-					children.Add(Create(child, page, names));
+					children.Add(Create(child, page));
 				}
 				else
 				{
-					(type.GetProperty("Child") ?? type.GetProperty("Content")).SetValue(target, Create(child, page, names));
+					(type.GetProperty("Child") ?? type.GetProperty("Content")).SetValue(target, Create(child, page));
 				}
 			}
 			return target;

@@ -3,16 +3,16 @@ using Microsoft.Maps.MapControl;
 
 namespace PelvoZa.libSvOpenDistricts.Geocode
 {
-    public class MapGeocodeLayer : MapLayer
-    {
-        public MapGeocodeLayer( Map map )
-        {
-            map.Children.Add( this );
-        }
+	public class MapGeocodeLayer : MapLayer
+	{
+		public MapGeocodeLayer(Map map)
+		{
+			map.Children.Add(this);
+		}
 
-        public void AddPin( Location location )
-        {
-            Children.Add( new Pushpin { Location = location } );
-        }
-    }
+		public void AddPin(Location location)
+		{
+			Children.Add(new Pushpin { Location = location });
+		}
+	}
 }

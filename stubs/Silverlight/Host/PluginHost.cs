@@ -16,23 +16,14 @@ namespace Silverlight.Host
 	public static class PluginHost
 	{
 		private const BindingFlags AnyInstance = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		private const string Commands = "commands: click NAME|CONTENT, type NAME TEXT, key NAME KEY, mapclick X Y, mapdoubleclick X Y, view LAT LON ZOOM, hover NAME, select NAME INDEX, show PATH, set PATH VALUE, quit";
 
 		public static void Main(string[] args)
 		{
 			FrameworkElement root = Start(new PelvoZa.SilverlightOpenDistricts.App(), new Uri(args.Length > 0 ? args[0] : "http://localhost/OpenDistricts.html"));
-			Console.WriteLine(Commands);
-			string line;
-			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+			for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";)
 			{
-				try
-				{
-					Run(root, line.Trim());
-				}
-				catch (Exception ex)
-				{
-					Console.WriteLine("error: " + (ex.InnerException ?? ex).Message);
-				}
+				try { Run(root, line); }
+				catch (Exception ex) { Console.WriteLine("error: " + (ex.InnerException ?? ex).Message); }
 			}
 		}
 
@@ -49,6 +40,7 @@ namespace Silverlight.Host
 		{
 			string[] words = command.Split(' ', 3);
 			string rest = command.Substring(words[0].Length).Trim();
+			double Number(int index) => double.Parse(rest.Split(' ')[index], CultureInfo.InvariantCulture);
 			Map map = Tree(root, true).OfType<Map>().FirstOrDefault();
 			switch (words[0])
 			{
@@ -69,12 +61,10 @@ namespace Silverlight.Host
 					break;
 				case "mapclick":
 				case "mapdoubleclick":
-					string[] point = rest.Split(' ');
-					Raise(map, words[0] == "mapclick" ? "MouseClick" : "MouseDoubleClick", new MapMouseEventArgs(new Point(Number(point[0]), Number(point[1]))));
+					Raise(map, words[0] == "mapclick" ? "MouseClick" : "MouseDoubleClick", new MapMouseEventArgs(new Point(Number(0), Number(1))));
 					break;
 				case "view":
-					string[] view = rest.Split(' ');
-					map.SetView(new Location(Number(view[0]), Number(view[1])), Number(view[2]));
+					map.SetView(new Location(Number(0), Number(1)), Number(2));
 					break;
 				case "hover":
 					Raise(Find(root, rest), "MouseEnter", new MouseEventArgs());
@@ -92,14 +82,9 @@ namespace Silverlight.Host
 					property.SetValue(owner, Convert.ChangeType(words[2], property.PropertyType, CultureInfo.InvariantCulture));
 					break;
 				default:
-					Console.WriteLine(Commands);
+					Console.WriteLine("unknown command (README.md lists them): " + words[0]);
 					break;
 			}
-		}
-
-		private static double Number(string text)
-		{
-			return double.Parse(text, CultureInfo.InvariantCulture);
 		}
 
 		// raises an element's event as the plug-in would deliver it
@@ -126,16 +111,11 @@ namespace Silverlight.Host
 
 		private static IEnumerable<UIElement> Tree(UIElement element, bool visibleOnly)
 		{
-			if (visibleOnly && element.Visibility == Visibility.Collapsed) yield break;
-			yield return element;
-			foreach (string name in new[] { "Content", "Child", "Children" })
-			{
-				object value = element.GetType().GetProperty(name)?.GetValue(element);
-				foreach (UIElement child in (value as IEnumerable ?? new[] { value }).OfType<UIElement>())
-				{
-					foreach (UIElement descendant in Tree(child, visibleOnly)) yield return descendant;
-				}
-			}
+			if (visibleOnly && element.Visibility == Visibility.Collapsed) return new UIElement[0];
+			return new[] { "Content", "Child", "Children" }
+				.Select(name => element.GetType().GetProperty(name)?.GetValue(element))
+				.SelectMany(value => (value as IEnumerable ?? new[] { value }).OfType<UIElement>())
+				.SelectMany(child => Tree(child, visibleOnly)).Prepend(element);
 		}
 
 		// a visible element by its name or its text
@@ -146,7 +126,7 @@ namespace Silverlight.Host
 		}
 
 		// PATH: an element's name or a member of the root, then members, e.g. viewModelBase.districtPlan.currentDistrict
-		private static object Value(FrameworkElement root, string path)
+		public static object Value(FrameworkElement root, string path)
 		{
 			string[] names = path.Split('.');
 			object value = Tree(root, false).OfType<FrameworkElement>().FirstOrDefault(e => e.Name == names[0]) ?? Member(root, names[0]);
@@ -162,14 +142,7 @@ namespace Silverlight.Host
 
 		private static void Show(object value)
 		{
-			if (value is IEnumerable items && !(value is string))
-			{
-				foreach (object item in items) Console.WriteLine("  " + Describe(item));
-			}
-			else
-			{
-				Console.WriteLine(Describe(value));
-			}
+			Console.WriteLine(value is IEnumerable items && !(value is string) ? string.Concat(items.Cast<object>().Select(item => "  " + Describe(item) + "\n")).TrimEnd() : Describe(value));
 		}
 
 		// a value that has no text of its own is shown by its public properties
