@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Maps.MapControl;
-using Microsoft.Maps.MapControl.Core;
 using PelvoZa.libSvOpenDistricts.ViewModel;
 using PelvoZa.SilverlightOpenDistricts;
 using Silverlight.Host;
@@ -34,7 +33,7 @@ public class JobTests
 	public void StartShowsTheDistrictSummaries()
 	{
 		Assert.Equal("", startOutput);
-		Assert.Equal("  districtID=1, population=102000, deviation=2000\n  districtID=2, population=90000, deviation=-10000\n  districtID=3, population=103000, deviation=3000\n", Run("show DataGridForDistrictSummaries.ItemsSource"));
+		Assert.Equal("  District: districtID=1, population=102000, deviation=2000\n  District: districtID=2, population=90000, deviation=-10000\n  District: districtID=3, population=103000, deviation=3000\n", Run("show DataGridForDistrictSummaries.ItemsSource"));
 	}
 
 	[Fact]
@@ -54,7 +53,7 @@ public class JobTests
 	{
 		Run("click Find", "type txtBx_Address 15 river lane cedar falls", "key txtBx_Address Enter");
 		Assert.Equal("38.25,-77.8\n17\nFalse\n", Run("show MyXamlMainMap.Center", "show MyXamlMainMap.ZoomLevel", "show viewModelBase.isFreezeData"));
-		Assert.Equal("38.25,-77.8", ((Pushpin)((UIElementCollection)PluginHost.Value(root, "geocodeLayer.Children"))[0]).Location.ToString());
+		Assert.StartsWith("  Pushpin: Location=38.25,-77.8,", Run("show geocodeLayer.Children"));
 	}
 
 	[Fact]
@@ -75,15 +74,12 @@ public class JobTests
 	[Fact]
 	public void BingAndOpenStreetMapsToggle()
 	{
+		Assert.Equal("MercatorMode: \nRoadMode: \n", Run("click Bing", "show MyXamlMainMap.Mode", "click Bing", "show MyXamlMainMap.Mode"));
 		var map = (Map)PluginHost.Value(root, "MyXamlMainMap");
-		Run("click Bing");
-		Assert.IsType<MercatorMode>(map.Mode);
-		Run("click Bing", "click Open Street Maps");
-		Assert.IsType<RoadMode>(map.Mode);
-		var tiles = (MapTileLayer)map.Children[0];
-		Assert.Equal("http://tile.openstreetmap.org/3/1/2.png", tiles.TileSources[0].GetUri(1, 2, 3).ToString());
 		Run("click Open Street Maps");
-		Assert.DoesNotContain(tiles, map.Children);
+		Assert.Equal("http://tile.openstreetmap.org/3/1/2.png", ((MapTileLayer)map.Children[0]).TileSources[0].GetUri(1, 2, 3).ToString());
+		Run("click Open Street Maps");
+		Assert.DoesNotContain(map.Children, layer => layer is MapTileLayer);
 	}
 
 	[Fact]
@@ -117,8 +113,8 @@ public class JobTests
 	public void RegionHoverShowsItsDistrictAndData()
 	{
 		string show = "show viewModelBase.districtPlan.currentDistrict";
-		Assert.Equal("2\n  name=Name, value=Cedar County\n  name=Population, value=90000\n  name=District, value=2\n", Run("hover County3", show, "show lbx_RegionDataList.ItemsSource"));
-		Assert.Equal("Unassigned\n  name=Name, value=Cedar County\n", Run("key LayoutRoot F", "hover County4", "key LayoutRoot F", show, "show lbx_RegionDataList.ItemsSource").Remove(43));
+		Assert.Equal("2\n  RegionDataDTO: name=Name, value=Cedar County\n  RegionDataDTO: name=Population, value=90000\n  RegionDataDTO: name=District, value=2\n", Run("hover County3", show, "show lbx_RegionDataList.ItemsSource"));
+		Assert.Equal("Unassigned\n  RegionDataDTO: name=Name, value=Cedar County\n", Run("key LayoutRoot F", "hover County4", "key LayoutRoot F", show, "show lbx_RegionDataList.ItemsSource").Remove(58));
 		Assert.Equal("MessageBox: Could not get the region's data. Region 3 of layer 0 is unknown.\n3\n", Run("hover District3", show));
 	}
 

@@ -65,7 +65,7 @@ namespace PelvoZa.ServiceConn.BingGeocodeService
 
 	public class GeocodeServiceClient
 	{
-		private static readonly string[][] addresses = DataFile.Read("Addresses.csv");
+		private static readonly string[][] addresses = DistrBldrSvcRef.DataFile.Read("Addresses.csv");
 
 		public GeocodeServiceClient(Binding binding, EndpointAddress remoteAddress) { }
 
@@ -81,7 +81,7 @@ namespace PelvoZa.ServiceConn.BingGeocodeService
 				.Select(a => new GeocodeResult
 				{
 					Confidence = string.Equals(a[0], request.Query.Trim(), StringComparison.OrdinalIgnoreCase) ? Confidence.High : Confidence.Medium,
-					Locations = new ObservableCollection<GeocodeLocation> { new GeocodeLocation { Latitude = DataFile.Number(a[1]), Longitude = DataFile.Number(a[2]) } }
+					Locations = new ObservableCollection<GeocodeLocation> { new GeocodeLocation { Latitude = DistrBldrSvcRef.DataFile.Number(a[1]), Longitude = DistrBldrSvcRef.DataFile.Number(a[2]) } }
 				})
 				.Where(r => r.Confidence <= minimum)
 				.OrderBy(r => r.Confidence);

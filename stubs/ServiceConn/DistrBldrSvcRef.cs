@@ -2,6 +2,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 
 namespace PelvoZa.ServiceConn.DistrBldrSvcRef
@@ -95,6 +97,24 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 					southEast = new LatLonDTO { latitude = DataFile.Number(f[8]), longitude = DataFile.Number(f[9]) }
 				}
 			}).ToArray();
+		}
+	}
+
+	// Reads the comma-separated data files embedded beside the service stand-ins.
+	internal static class DataFile
+	{
+		// the rows' fields, header line left out
+		public static string[][] Read(string name)
+		{
+			using (var reader = new StreamReader(typeof(DataFile).Assembly.GetManifestResourceStream(name)))
+			{
+				return reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(line => line.Split(',')).ToArray();
+			}
+		}
+
+		public static double Number(string text)
+		{
+			return double.Parse(text, CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace System.Windows
 		// XAML form: a number of pixels, "Auto" or "*" (one share)
 		public GridLength(string value) : this(double.TryParse(value.TrimEnd('*'), out double pixels) ? pixels : 1) { }
 		public double Value { get; private set; }
+		public override string ToString() { return Value.ToString(Globalization.CultureInfo.InvariantCulture); }
 	}
 
 	public class RoutedEventArgs : EventArgs { }

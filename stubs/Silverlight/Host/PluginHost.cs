@@ -145,13 +145,13 @@ namespace Silverlight.Host
 			Console.WriteLine(value is IEnumerable items && !(value is string) ? string.Concat(items.Cast<object>().Select(item => "  " + Describe(item) + "\n")).TrimEnd() : Describe(value));
 		}
 
-		// a value that has no text of its own is shown by its public properties
+		// a value that has no text of its own is shown by its type and public properties
 		private static string Describe(object value)
 		{
 			if (value == null) return "(none)";
 			string text = Convert.ToString(value, CultureInfo.InvariantCulture);
 			if (text != value.GetType().ToString()) return text;
-			return string.Join(", ", value.GetType().GetProperties().Select(p => p.Name + "=" + Convert.ToString(p.GetValue(value), CultureInfo.InvariantCulture)));
+			return value.GetType().Name + ": " + string.Join(", ", value.GetType().GetProperties().Select(p => p.Name + "=" + Convert.ToString(p.GetValue(value), CultureInfo.InvariantCulture)));
 		}
 	}
 }
