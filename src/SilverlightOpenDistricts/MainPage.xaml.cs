@@ -499,6 +499,7 @@ namespace PelvoZa.SilverlightOpenDistricts
                 // Make the geocode request.
                 MyXamlMainMap.CredentialsProvider.GetCredentials((credentials) =>
                 {
+                    request.Credentials = new PelvoZa.ServiceConn.BingGeocodeService.Credentials();
                     request.Credentials.ApplicationId = credentials.ApplicationId;
                     request.Credentials.Token = credentials.Token;
 
@@ -514,6 +515,11 @@ namespace PelvoZa.SilverlightOpenDistricts
         private void client_GeocodeCompleted(object sender, PelvoZa.ServiceConn.BingGeocodeService.GeocodeCompletedEventArgs e)
         {
             geocodesInProgress--;
+            if (e.Error != null)
+            {
+                lbl_findStatus.Content = "Address search failed: " + e.Error.Message;
+                return;
+            }
             if (e.Result.Results.Count == 0)
             {
                 lbl_findStatus.Content = "Address not found: " + e.UserState;

@@ -75,7 +75,11 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 			var serviceDAL = new ServiceDAL(bindingName);
 			ServiceDAL.RegionDataReceived += OnRegionDataReceived;
 			dataGridManager = new DataGridManager(dataGrid, districtPlan.districts);
-			serviceDAL.GetPlanRegions((sender, e) => ShowPlan(map, e.Result));
+			serviceDAL.GetPlanRegions((sender, e) =>
+			{
+				if (e.Error != null) NotifyUser?.Invoke(new NotifyUserEventHandlerArgs("Could not get the plan's regions.", e.Error));
+				else ShowPlan(map, e.Result);
+			});
 		}
 
 		private void ShowPlan(Map map, ObservableCollection<RegionDTO> regions)
