@@ -18,41 +18,13 @@ namespace PelvoZa.SilverlightOpenDistricts
 			this.InitializeComponent();
 		}
 
-		private static AddressCorrectionEventHandler AddressCorrectionEvent;
-		public static event AddressCorrectionEventHandler AddressCorrection
-		{
-			add
-			{
-				AddressCorrectionEventHandler _event = AddressCorrectionEvent;
-				AddressCorrectionEventHandler savedEventHandler;
-				do
-				{
-					savedEventHandler = _event;
-					AddressCorrectionEventHandler newEventHandler = (AddressCorrectionEventHandler)Delegate.Combine(savedEventHandler, value);
-					_event = System.Threading.Interlocked.CompareExchange(ref AddressCorrectionEvent, newEventHandler, savedEventHandler);
-				}
-				while (_event != savedEventHandler);
-			}
-			remove
-			{
-				AddressCorrectionEventHandler _event = AddressCorrectionEvent;
-				AddressCorrectionEventHandler savedEventHandler;
-				do
-				{
-					savedEventHandler = _event;
-					AddressCorrectionEventHandler newEventHandler = (AddressCorrectionEventHandler)Delegate.Remove(savedEventHandler, value);
-					_event = System.Threading.Interlocked.CompareExchange(ref AddressCorrectionEvent, newEventHandler, savedEventHandler);
-				}
-				while (_event != savedEventHandler);
-
-			}
-		}
+		public static event AddressCorrectionEventHandler AddressCorrection;
 
 		protected void SendAddressCorrection(object sender, AddressCorrectionEventArgs addressCorrectionArgs)
 		{
-			if (AddressCorrectionEvent != null)
+			if (AddressCorrection != null)
 			{
-				AddressCorrectionEvent(sender, addressCorrectionArgs);
+				AddressCorrection(sender, addressCorrectionArgs);
 			}
 		}
 
