@@ -326,7 +326,7 @@ namespace PelvoZa.SilverlightOpenDistricts
                 DistrictMapLayerPopDevLabelControl.DataContext = viewModelBase.districtPlan.districtLabel;
                 DistrictMapLayerFillPopDevControl.DataContext = viewModelBase.districtPlan.districtFill;
                 DistrictMapLayerFillPopDevText.DataContext = viewModelBase.districtPlan.districtFill;
-                DistrictColors tmp = new DistrictColors( "PREDEFINED" );
+                new DistrictColors( "PREDEFINED" );
 
                 DistrictMapLayerOpacityControl.DataContext = DistrictColors.districtColorsInstance;
 
