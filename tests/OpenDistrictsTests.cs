@@ -1,4 +1,4 @@
-// One short test a job, through the app as the host starts it and the host's typed commands.
+// Tests of the app, started as the host starts it and driven by the host's typed commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ using PelvoZa.SilverlightOpenDistricts;
 using Silverlight.Host;
 using Xunit;
 
-public class JobTests
+public class OpenDistrictsTests
 {
 	private static FrameworkElement root;
 	private static readonly string startOutput = Capture(() => root = PluginHost.Start(new App(), new Uri("http://localhost/OpenDistricts.html")));
