@@ -1,5 +1,4 @@
 using Microsoft.Maps.MapControl;
-using System;
 using System.Windows;
 using System.Windows.Controls;
 
